@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class VisualizerLight : Visualizer
+{
+	public float minIntensity;
+	public float maxIntensity;
+	public Light light;
+
+	float smoothTime;
+	public float smoothTimeMin = 0.05f;
+	public float smoothTimeMax = 0.1f;
+
+	// Use this for initialization
+	void Start () {
+		smoothTime = UnityEngine.Random.Range (smoothTimeMin, smoothTimeMax);
+	}
+	
+	public override void Setup() {
+		base.Setup ();
+	}
+	
+	// Update is called once per frame
+	protected override void Update () {
+		base.Update ();
+
+		// The target uses the raw ratio. temp starts at zero each frame, so easing carries no
+		// velocity over.
+		float newIntensity = Mathf.Lerp (minIntensity, maxIntensity, ratio);
+		float temp = 0f;
+		light.intensity = Mathf.SmoothDamp (light.intensity, newIntensity, ref temp, smoothTime);
+	}
+}
