@@ -40,7 +40,7 @@ public class VisualizerEffect : Visualizer
 
 		float opacity = Mathf.Lerp (minOpacity, maxOpacity, lerpedRatio);
 		
-		ParticleSystem.MinMaxGradient updated = effect.main.startColor;
-		updated = new ParticleSystem.MinMaxGradient(defaultColor.color.SetAlpha (opacity));		
+		ParticleSystem.MainModule main = effect.main;
+		main.startColor = new ParticleSystem.MinMaxGradient(defaultColor.color.SetAlpha (opacity));		
 	}
 }
