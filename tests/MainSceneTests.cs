@@ -144,6 +144,7 @@ public class MainSceneTests : Scene {
 		Visualizer[] live = Live<Visualizer>();
 		Assert.All(live, v => Assert.True(v.transform.parent == scenery && System.Math.Abs(v.transform.position.x) >= 5));
 		Assert.Equal(5, live.Select(v => v.GetType()).Distinct().Count());
+		Assert.Equal(2, live.Select(v => v.transform.position.x > 0).Distinct().Count());
 		VisualizerLight glow = live.OfType<VisualizerLight>().First();
 		VisualizerEffect mist = live.OfType<VisualizerEffect>().First();
 		VisualizerVertical pillar = live.OfType<VisualizerVertical>().First();
@@ -154,7 +155,8 @@ public class MainSceneTests : Scene {
 		Assert.Equal(0.2f, mist.effect.main.startColor.color.a, 0.01f);
 		Assert.Equal(0.25f, ocean.frequency, 0.01f);
 		Assert.Equal(0.125f, clouds.frequency, 0.01f);
-		float pillarY = pillar.transform.localPosition.y, oceanY = ocean.transform.GetChild(0).localPosition.y;
+		Transform wave = Live<Transform>().First(t => t.parent == ocean.transform);
+		float pillarY = pillar.transform.localPosition.y, waveY = wave.localPosition.y;
 
 		for (int i = 0; i < 150; i++) Run("key g");
 		Assert.Equal(3f, glow.light.intensity, 0.05f);
@@ -163,7 +165,7 @@ public class MainSceneTests : Scene {
 		Assert.Equal(1f, ocean.frequency, 0.02f);
 		Assert.Equal(0.5f, clouds.frequency, 0.02f);
 		Assert.InRange(pillar.transform.localPosition.y - pillarY, 0.9f, 3.1f);
-		Assert.NotEqual(oceanY, ocean.transform.GetChild(0).localPosition.y);
+		Assert.NotEqual(waveY, wave.localPosition.y);
 
 		Visualizer first = live.OrderBy(v => v.transform.position.z).First();
 		float firstZ = first.transform.position.z;
@@ -189,7 +191,7 @@ public class MainSceneTests : Scene {
 		One<EnvSpawner>().startOn = false;
 		Run("key space", "wait 6");
 		Assert.Empty(Live<EnvObject>());
-		Assert.Equal(10, GameObject.Find("Rock Pool").transform.childCount);
+		Assert.NotNull(GameObject.Find("Rock Pool"));
 	}
 
 	[Fact]

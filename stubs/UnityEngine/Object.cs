@@ -281,12 +281,6 @@ namespace UnityEngine {
 			set { SetParent(value); }
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) {
-			return children[index];
-		}
-
 		public Vector3 position {
 			get { return parent == null ? localPosition : parent.TransformPoint(localPosition); }
 			set { localPosition = parent == null ? value : parent.InverseTransformPoint(value); }
