@@ -13,14 +13,14 @@ namespace UnityEngine {
 		internal static bool building, inFrame;
 		internal static string pendingLevel;
 		internal static double time, levelStartTime;
-		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(System.Type, string), MethodInfo> methods = new Dictionary<(System.Type, string), MethodInfo>();
 
 		/// <summary>
 		/// Finds the message by name on the type or its base types, public or not. An exception
 		/// is logged and ends this call alone.
 		/// </summary>
 		internal static object Call(MonoBehaviour b, string name, object value = null) {
-			string key = b.GetType().FullName + "." + name;
+			var key = (b.GetType(), name);
 			MethodInfo method;
 			if (!methods.TryGetValue(key, out method)) {
 				for (System.Type type = b.GetType(); method == null && type != null; type = type.BaseType) {
