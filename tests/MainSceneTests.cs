@@ -11,6 +11,17 @@ public class MainSceneTests : Scene {
 		return float.Parse(Regex.Match(Log, @"\[([\d.]+)\] " + Regex.Escape(line)).Groups[1].Value);
 	}
 
+	/// <summary>
+	/// The hindmost of these is recycled, or spawned again further on, once the player is
+	/// that far past it.
+	/// </summary>
+	void AssertRecycledOncePassed(Component[] live, float distance) {
+		Component first = live.OrderBy(c => c.transform.position.z).First();
+		float firstZ = first.transform.position.z;
+		Run("wait " + (firstZ + distance - Player.Instance.transform.position.z));
+		Assert.True(!first.gameObject.activeInHierarchy || first.transform.position.z > firstZ);
+	}
+
 	[Fact]
 	public void SpaceStartsTheSongAndEachNoteSpawnsAWavePairAtItsTime() {
 		Run("wait 0.5", "key space", "wait 2");
@@ -167,10 +178,7 @@ public class MainSceneTests : Scene {
 		Assert.InRange(pillar.transform.localPosition.y - pillarY, 0.9f, 3.1f);
 		Assert.NotEqual(waveY, wave.localPosition.y);
 
-		Visualizer first = live.OrderBy(v => v.transform.position.z).First();
-		float firstZ = first.transform.position.z;
-		Run("wait " + (firstZ + 40.5f - Player.Instance.transform.position.z));
-		Assert.True(!first.gameObject.activeInHierarchy || first.transform.position.z > firstZ);
+		AssertRecycledOncePassed(live, 40.5f);
 	}
 
 	[Fact]
@@ -180,10 +188,7 @@ public class MainSceneTests : Scene {
 		Assert.True(live.Length > 1);
 		Assert.All(live, e => Assert.InRange(e.transform.position.x, -20f, 20f));
 		Assert.Equal(live.Length, live.Select(e => e.transform.rotation.w).Distinct().Count());
-		EnvObject first = live.OrderBy(e => e.transform.position.z).First();
-		float firstZ = first.transform.position.z;
-		Run("wait " + (firstZ + 50.5f - Player.Instance.transform.position.z));
-		Assert.True(!first.gameObject.activeInHierarchy || first.transform.position.z > firstZ);
+		AssertRecycledOncePassed(live, 50.5f);
 	}
 
 	[Fact]
