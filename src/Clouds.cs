@@ -36,6 +36,8 @@ public class Clouds : Visualizer {
 	#region LOCAL FIELDS
 	Transform[][] particles;
 	float defaultFrequency;
+	float frequencyVelocity;
+	float[,] heightVelocities = new float[WIDTH, LENGTH];
 	#endregion
 
 	#region UNITY CALLBACKS
@@ -70,13 +72,9 @@ public class Clouds : Visualizer {
 	protected override void Update() {
 		base.Update();
 		
-		// Local scratch velocity starts at zero each frame and is shared by every SmoothDamp call
-		// below.
-		var funcVelocity = 0f;
-		
 		// Ratio 0 runs the wave at a quarter of the editor frequency, ratio 1 at full.
 		var freqTarget = defaultFrequency * Mathf.Lerp(0.25f, 1, ratio);
-		frequency = Mathf.SmoothDamp(frequency, freqTarget, ref funcVelocity, 0.1f);
+		frequency = Mathf.SmoothDamp(frequency, freqTarget, ref frequencyVelocity, 0.1f);
 		
 		// Higher ratio shortens smoothing from 0.5 s to 0.05 s, so particles follow the wave more
 		// tightly.
@@ -90,7 +88,7 @@ public class Clouds : Visualizer {
 				// Phase varies per cell through the x and y offsets, giving a wave that travels
 				// across the grid.
 				var posY = amplitude * Mathf.Sin( y * yOffset + x * xOffset + frequency * Time.time );
-				var localPosY = Mathf.SmoothDamp( particles[x][y].localPosition.y, posY, ref funcVelocity, moveTime );
+				var localPosY = Mathf.SmoothDamp( particles[x][y].localPosition.y, posY, ref heightVelocities[x, y], moveTime );
 				Util.SetLocalPosY( particles[x][y], localPosY );
 			}
 		}

@@ -19,6 +19,8 @@ public class Ocean : Visualizer {
 
 	Transform[][] particles;
 	float defaultFrequency;
+	float frequencyVelocity;
+	float[,] heightVelocities = new float[WIDTH, LENGTH];
 
 	void Start () {
 		defaultFrequency = frequency;
@@ -41,10 +43,9 @@ public class Ocean : Visualizer {
 
 	protected override void Update () {
 		base.Update();
-		float currentVelocity = 0;
 		// The frequency eases from 25% of its start value at ratio 0 up to the full value at ratio
 		// 1.
-		frequency = Mathf.SmoothDamp(frequency, defaultFrequency * Mathf.Lerp(0.25f,1,ratio), ref currentVelocity, 0.1f);
+		frequency = Mathf.SmoothDamp(frequency, defaultFrequency * Mathf.Lerp(0.25f,1,ratio), ref frequencyVelocity, 0.1f);
 		// A higher ratio shortens the smoothing, from 0.5 s at ratio 0 to 0.05 s at ratio 1, so
 		// particles track the wave faster.
 		float smoothTime = Mathf.Lerp(0.5f, 0.05f, ratio);
@@ -52,7 +53,7 @@ public class Ocean : Visualizer {
 			for (int x = 0; x < WIDTH; x++) {
 				float targetHeight = amplitude * Mathf.Sin(z*yOffset + x*xOffset + frequency*Time.timeSinceLevelLoad);
 				float currentHeight = particles[x][z].localPosition.y;
-				float height = Mathf.SmoothDamp(currentHeight, targetHeight, ref currentVelocity, smoothTime);
+				float height = Mathf.SmoothDamp(currentHeight, targetHeight, ref heightVelocities[x, z], smoothTime);
 				particles[x][z].SetLocalPosY(height);
 			}
 		}

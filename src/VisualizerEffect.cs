@@ -19,6 +19,7 @@ public class VisualizerEffect : Visualizer
 	public float maxOpacity;
 	float lerpedRatio;
 	float smoothTime;
+	float velocity;
 	public float smoothTimeMin = 0.05f;
 	public float smoothTimeMax = 0.1f;
 	ParticleSystem.MinMaxGradient defaultColor;
@@ -29,8 +30,7 @@ public class VisualizerEffect : Visualizer
 
 		maxRatio = Mathf.Max (maxRatio, ratio);
 
-		float velocity = 0f;
-		// velocity is reset every frame, so SmoothDamp carries no momentum between frames.
+		// velocity is kept between frames, so SmoothDamp carries its momentum.
 		lerpedRatio = Mathf.SmoothDamp (lerpedRatio, ratio, ref velocity, smoothTime);
 
 		ParticleSystem.EmissionModule emission = effect.emission;

@@ -7,6 +7,7 @@ public class VisualizerLight : Visualizer
 	public Light light;
 
 	float smoothTime;
+	float temp;
 	public float smoothTimeMin = 0.05f;
 	public float smoothTimeMax = 0.1f;
 
@@ -23,10 +24,9 @@ public class VisualizerLight : Visualizer
 	protected override void Update () {
 		base.Update ();
 
-		// The target uses the raw ratio. temp starts at zero each frame, so easing carries no
+		// The target uses the raw ratio. temp is kept between frames, so easing carries its
 		// velocity over.
 		float newIntensity = Mathf.Lerp (minIntensity, maxIntensity, ratio);
-		float temp = 0f;
 		light.intensity = Mathf.SmoothDamp (light.intensity, newIntensity, ref temp, smoothTime);
 	}
 }

@@ -14,6 +14,7 @@ public class VisualizerVertical : Visualizer
 	float maxRatio;
 
 	float smoothTime;
+	Vector3 velocity;
 	public float smoothTimeMin = 0.05f;
 	public float smoothTimeMax = 0.1f;
 	public float oscillateFactor = 1f;
@@ -36,7 +37,6 @@ public class VisualizerVertical : Visualizer
 
 		maxRatio = Mathf.Max (maxRatio, ratio);
 
-		Vector3 velocity = Vector3.zero;
 		Vector3 oscillateOffset = Vector3.zero;
 
 		if (oscillateWithPlayer) {
