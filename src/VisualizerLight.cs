@@ -7,7 +7,7 @@ public class VisualizerLight : Visualizer
 	public Light light;
 
 	float smoothTime;
-	float temp;
+	float velocity;
 	public float smoothTimeMin = 0.05f;
 	public float smoothTimeMax = 0.1f;
 
@@ -24,9 +24,9 @@ public class VisualizerLight : Visualizer
 	protected override void Update () {
 		base.Update ();
 
-		// The target uses the raw ratio. temp is kept between frames, so easing carries its
-		// velocity over.
+		// The target uses the raw ratio. velocity is kept between frames, so SmoothDamp carries
+		// its momentum.
 		float newIntensity = Mathf.Lerp (minIntensity, maxIntensity, ratio);
-		light.intensity = Mathf.SmoothDamp (light.intensity, newIntensity, ref temp, smoothTime);
+		light.intensity = Mathf.SmoothDamp (light.intensity, newIntensity, ref velocity, smoothTime);
 	}
 }
