@@ -16,11 +16,11 @@ public class DeleteAndCreateInSameFrame : MonoBehaviour
 	{
 		for (;;)
 		{
-			SpawnPool pool = (SpawnPool) Instantiate( poolPrefab );
+			SpawnPool pool = Instantiate( poolPrefab );
 			yield return new WaitForSeconds(2);
 			// Destroys the pool by name, then creates a fresh copy in the same frame.
 			PoolManager.Pools.Destroy( pool.poolName );
-			pool = (SpawnPool) Instantiate( poolPrefab );
+			pool = Instantiate( poolPrefab );
 			yield return new WaitForSeconds(2);
 			PoolManager.Pools.DestroyAll();
 		}

@@ -73,7 +73,7 @@ public class Wave : LittleMissBehaviour {
         // Needs two thirds of the balls across this wave and its partner together, e.g. 3 hit of 4
         // here plus 1 of 2 on the partner gives 4/6 = 0.667. Checking both beenAdded flags adds
         // the note to the loop only once per pair.
-        if(((float)(hitBalls + partnerWave.hitBalls)/ (float)(totalBalls + partnerWave.totalBalls) >= 0.666f) && !beenAdded && !partnerWave.beenAdded ) {
+        if(((float)(hitBalls + partnerWave.hitBalls)/ (totalBalls + partnerWave.totalBalls) >= 0.666f) && !beenAdded && !partnerWave.beenAdded ) {
             Debug.Log("Last Balls Bursting");
             songStructure.playersLoop.Add(myNote);
             beenAdded = true;
