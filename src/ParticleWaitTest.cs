@@ -11,7 +11,6 @@ public class ParticleWaitTest : MonoBehaviour
 	IEnumerator Start()
 	{
 		SpawnPool particlesPool = PoolManager.Pools[particlesPoolName];
-		ParticleSystem prefab = particleSystemPrefab;
 		// Every spawn reuses the prefab's own position and rotation, read once at start.
 		Vector3 prefabXform = particleSystemPrefab.transform.position;
 		Quaternion prefabRot = particleSystemPrefab.transform.rotation;
@@ -21,7 +20,7 @@ public class ParticleWaitTest : MonoBehaviour
 			yield return new WaitForSeconds( spawnInterval );
 			
 			// Spawn a new particle
-			ParticleSystem particleEmitter = particlesPool.Spawn( prefab, prefabXform, prefabRot );
+			ParticleSystem particleEmitter = particlesPool.Spawn( particleSystemPrefab, prefabXform, prefabRot );
 			
 			// Now wait until the emitter has expired
 			while (particleEmitter.IsAlive(true))
@@ -31,7 +30,7 @@ public class ParticleWaitTest : MonoBehaviour
 				yield return new WaitForSeconds( 3 );
 			}
 						
-			ParticleSystem inst = particlesPool.Spawn( prefab, prefabXform, prefabRot );
+			ParticleSystem inst = particlesPool.Spawn( particleSystemPrefab, prefabXform, prefabRot );
 			
 			// Despawn it after a delay of 2 seconds
 			particlesPool.Despawn( inst.transform, 2);
@@ -40,7 +39,7 @@ public class ParticleWaitTest : MonoBehaviour
 			// Just spawn
 			yield return new WaitForSeconds( 2 );
 			// This script never despawns this third instance.
-			particlesPool.Spawn( prefab, prefabXform, prefabRot );
+			particlesPool.Spawn( particleSystemPrefab, prefabXform, prefabRot );
 			
 		}
 	}
