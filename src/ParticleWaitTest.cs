@@ -12,7 +12,7 @@ public class ParticleWaitTest : MonoBehaviour
 	{
 		SpawnPool particlesPool = PoolManager.Pools[particlesPoolName];
 		// Every spawn reuses the prefab's own position and rotation, read once at start.
-		Vector3 prefabXform = particleSystemPrefab.transform.position;
+		Vector3 prefabPosition = particleSystemPrefab.transform.position;
 		Quaternion prefabRot = particleSystemPrefab.transform.rotation;
 		
 		for (;;)
@@ -20,7 +20,7 @@ public class ParticleWaitTest : MonoBehaviour
 			yield return new WaitForSeconds( spawnInterval );
 			
 			// Spawn a new particle
-			ParticleSystem particleEmitter = particlesPool.Spawn( particleSystemPrefab, prefabXform, prefabRot );
+			ParticleSystem particleEmitter = particlesPool.Spawn( particleSystemPrefab, prefabPosition, prefabRot );
 			
 			// Now wait until the emitter has expired
 			while (particleEmitter.IsAlive(true))
@@ -30,7 +30,7 @@ public class ParticleWaitTest : MonoBehaviour
 				yield return new WaitForSeconds( 3 );
 			}
 						
-			ParticleSystem inst = particlesPool.Spawn( particleSystemPrefab, prefabXform, prefabRot );
+			ParticleSystem inst = particlesPool.Spawn( particleSystemPrefab, prefabPosition, prefabRot );
 			
 			// Despawn it after a delay of 2 seconds
 			particlesPool.Despawn( inst.transform, 2);
@@ -39,7 +39,7 @@ public class ParticleWaitTest : MonoBehaviour
 			// Just spawn
 			yield return new WaitForSeconds( 2 );
 			// This script never despawns this third instance.
-			particlesPool.Spawn( particleSystemPrefab, prefabXform, prefabRot );
+			particlesPool.Spawn( particleSystemPrefab, prefabPosition, prefabRot );
 			
 		}
 	}
